@@ -1,0 +1,11 @@
+using System;
+
+namespace com.branovik.agent.framework.exception
+{
+    public class GenericException : Exception
+    {
+        public GenericException(string message) : base(message)
+        {
+        }
+    }
+}
