@@ -46,6 +46,21 @@ namespace com.branovik.agent.module.LocalResourceModule.Tests
         }
 
         [Fact]
+        public void MemoryUsageOfThisMachine()
+        {
+            double[] values = Cooked(Execute(new Hashtable(), "112"),
+                "MEMORY_PHYSICALTOTAL", "MEMORY_PHYSICALUSED", "MEMORY_PHYSICALFREE", "MEMORY_PHYSICALUSAGE",
+                "MEMORY_VIRTUALTOTAL", "MEMORY_VIRTUALUSED", "MEMORY_VIRTUALFREE", "MEMORY_VIRTUALUSAGE").Select(double.Parse).ToArray();
+            string memTotal = File.ReadAllLines("/proc/meminfo").First(line => line.StartsWith("MemTotal:"));
+            Assert.Equal(double.Parse(memTotal.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[1]), values[0]);
+            for (int i = 0; i < 8; i += 4)
+            {
+                Assert.Equal(values[i], values[i + 1] + values[i + 2]);
+                Assert.Equal(Math.Round(values[i + 1] / values[i] * 100, 0), values[i + 3]);
+            }
+        }
+
+        [Fact]
         public void DiskUsageOfAMountedVolume()
         {
             DriveInfo drive = DriveInfo.GetDrives().Last();
