@@ -531,10 +531,10 @@ namespace com.branovik.agent.module.LocalResourceModule
             DTOResponse taskResult = null;
 
             string strTaskID = t[Keys.TASK_ID].ToString();
-            double f1 = 0;
+            double free = 0;
             double totalSize = 0;
             double used = 0;
-            double available = 0;
+            double usage = 0;
             string strDiskLetter = "";
 
 
@@ -544,25 +544,25 @@ namespace com.branovik.agent.module.LocalResourceModule
                 strDiskLetter = t[KEY_DISK].ToString().Trim();
                 strDiskLetter = strDiskLetter.Replace('"', ' ').Trim().ToUpper();
                 strDiskLetter = strDiskLetter.Replace("\\", "");
-                DriveInfo[] drivers = DriveInfo.GetDrives();
+                DriveInfo[] drives = DriveInfo.GetDrives();
                 bool bFound = false;
-                if (drivers.Length > 0)
+                if (drives.Length > 0)
                 {
-                    foreach (DriveInfo driverInfo in drivers)
+                    foreach (DriveInfo driveInfo in drives)
                     {
-                        if (driverInfo.Name.ToUpper().StartsWith(strDiskLetter))
+                        if (driveInfo.Name.ToUpper().StartsWith(strDiskLetter))
                         {
                             bFound = true;
-                            string strDriveType = driverInfo.DriveType.ToString().ToUpper();
+                            string strDriveType = driveInfo.DriveType.ToString().ToUpper();
                             
-                            f1 = driverInfo.AvailableFreeSpace / 1024;
-                            long totalFreeSpace = driverInfo.TotalFreeSpace / 1024;
-                            totalSize = driverInfo.TotalSize / 1024;
+                            free = driveInfo.AvailableFreeSpace / 1024;
+                            long totalFreeSpace = driveInfo.TotalFreeSpace / 1024;
+                            totalSize = driveInfo.TotalSize / 1024;
                             
-                            used = totalSize-f1;
+                            used = totalSize-free;
                             
-                            available = (used / totalSize) * 100;
-                            available = Math.Round(available, 0);                            
+                            usage = (used / totalSize) * 100;
+                            usage = Math.Round(usage, 0);                            
                         }
                     }
 
@@ -592,11 +592,11 @@ namespace com.branovik.agent.module.LocalResourceModule
 
                 resultData.Cooked[2] = new T_Cooked();
                 resultData.Cooked[2].ScanDetail = COOKED_DISK_FREE;
-                resultData.Cooked[2].CookedData = f1.ToString("g");
+                resultData.Cooked[2].CookedData = free.ToString("g");
 
                 resultData.Cooked[3] = new T_Cooked();
                 resultData.Cooked[3].ScanDetail = COOKED_DISK_USAGE;
-                resultData.Cooked[3].CookedData = available.ToString("g");
+                resultData.Cooked[3].CookedData = usage.ToString("g");
 
 
                 T_Data[] resultDataSet = { resultData };
