@@ -553,10 +553,8 @@ namespace com.branovik.agent.module.LocalResourceModule
                         if (driveInfo.Name.ToUpper().StartsWith(strDiskLetter))
                         {
                             bFound = true;
-                            string strDriveType = driveInfo.DriveType.ToString().ToUpper();
                             
                             free = driveInfo.AvailableFreeSpace / 1024;
-                            long totalFreeSpace = driveInfo.TotalFreeSpace / 1024;
                             totalSize = driveInfo.TotalSize / 1024;
                             
                             used = totalSize-free;
