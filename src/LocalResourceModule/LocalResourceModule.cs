@@ -290,8 +290,6 @@ namespace com.branovik.agent.module.LocalResourceModule
             string sTime = Utility.GetCurrentTimeString();
             try
             {
-                int i = 0;
-
                 strCPU = t[KEY_CPU].ToString().Trim();
                 strCPU = strCPU.Replace('"', ' ').Trim();
 
@@ -300,7 +298,7 @@ namespace com.branovik.agent.module.LocalResourceModule
                 perfCounter.CounterName = "% Processor Time";
                 perfCounter.InstanceName = strCPU;
 
-                for (; i < 6; i++)
+                for (int i = 0; i < 6; i++)
                 {
                     cpuValue = perfCounter.NextValue();
                     System.Threading.Thread.Sleep(1 * 1000);
@@ -341,8 +339,7 @@ namespace com.branovik.agent.module.LocalResourceModule
                 }
                 t["PreviousValue"] = result;
 
-                T_Data resultData=null;
-                resultData = new T_Data();
+                T_Data resultData = new T_Data();
                 resultData.TaskID = int.Parse(t[Keys.TASK_ID].ToString());
                 resultData.LocalScanTime = Utility.GetCurrentTimeString();
                 resultData.Cooked = new T_Cooked[1];
@@ -410,7 +407,7 @@ namespace com.branovik.agent.module.LocalResourceModule
                         double tmpValue=0;
                         double.TryParse(mo["AllocatedBaseSize"].ToString(), out tmpValue);
 
-                        virtualMemTotal += tmpValue;;
+                        virtualMemTotal += tmpValue;
 
                         tmpValue = 0;
                         double.TryParse(mo["CurrentUsage"].ToString(), out tmpValue);
@@ -468,8 +465,7 @@ namespace com.branovik.agent.module.LocalResourceModule
                 }
 
               
-                T_Data resultData=null;
-                resultData = new T_Data();
+                T_Data resultData = new T_Data();
                 resultData.TaskID = int.Parse(taskID);
                 resultData.LocalScanTime = Utility.GetCurrentTimeString();
 
@@ -575,8 +571,7 @@ namespace com.branovik.agent.module.LocalResourceModule
                     }
                 }
 
-                T_Data resultData=null;
-                resultData = new T_Data();
+                T_Data resultData = new T_Data();
                 resultData.TaskID = int.Parse(strTaskID);
                 resultData.LocalScanTime = Utility.GetCurrentTimeString();
                 resultData.Cooked = new T_Cooked[4];
@@ -644,8 +639,7 @@ namespace com.branovik.agent.module.LocalResourceModule
                     iStatus = 1;
                 }
 
-                T_Data resultData=null;
-                resultData = new T_Data();
+                T_Data resultData = new T_Data();
                 resultData.TaskID = int.Parse(strTaskID);
                 resultData.LocalScanTime = Utility.GetCurrentTimeString();
                 resultData.Cooked = new T_Cooked[2];
