@@ -314,14 +314,8 @@ namespace com.branovik.agent.module.LocalResourceModule
                         String strValue = t[strKey].ToString();
                         if (strKey.StartsWith("PreviousValue"))
                         {
-                            if (!double.TryParse(strValue, out previousCpuValue))
-                            {
-                                break;
-                            }
-                            else
-                            {
-                                break;
-                            }
+                            double.TryParse(strValue, out previousCpuValue);
+                            break;
                         }
                     }
 
